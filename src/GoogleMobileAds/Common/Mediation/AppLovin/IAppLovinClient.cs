@@ -1,0 +1,10 @@
+namespace GoogleMobileAds.Common.Mediation.AppLovin
+{
+    /// <summary>
+    /// Mediation hook whose Initialize takes no arguments or app id.
+    /// </summary>
+    public interface IAppLovinClient
+    {
+        void Initialize();
+    }
+}
