@@ -554,6 +554,13 @@ public class GameScript : MonoBehaviour
     IEnumerator SavePNG(string filePath)
     {
         yield return new WaitForEndOfFrame();
+        RenderTexture rt = RenderTexture.active;
+        RenderTexture.active = shareTexture;
+        Texture2D tex = new Texture2D(shareTexture.width, shareTexture.height);
+        tex.ReadPixels(new Rect(0, 0, shareTexture.width, shareTexture.height), 0, 0);
+        tex.Apply();
+        RenderTexture.active = rt;
+        System.IO.File.WriteAllBytes(filePath, tex.EncodeToPNG());
     }
 
     void OnApplicationPause(bool pause)
@@ -710,7 +717,7 @@ public class GameScript : MonoBehaviour
 
     void SetupNotification(string bodyText, int delay, string actionText = "")
     {
-        CustomUtils.ScheduleNotification();
+        CustomUtils.ScheduleNotification(bodyText, delay, actionText);
     }
 
     public void OpenBallReward()

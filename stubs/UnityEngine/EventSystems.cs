@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine: the event system that keeps the selected UI object.
+using System;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+        }
+
+        void Awake()
+        {
+            MakeCurrent();
+        }
+
+        void OnEnable()
+        {
+            MakeCurrent();
+        }
+
+        void OnDisable()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+
+        // The first live event system becomes current (== null is also true once destroyed).
+        void MakeCurrent()
+        {
+            if (current == null)
+            {
+                current = this;
+            }
+        }
+    }
+}

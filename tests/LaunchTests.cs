@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LaunchTests
+{
+    [Fact]
+    public void FirstLaunchShowsTapToPlayAndASecondOneTheBestScoreAndRubies()
+    {
+        Launch launch = new Launch();
+        Assert.True(launch.Active("menuContainer"));
+        Assert.True(launch.Active("tapToPlay"));
+        Assert.False(launch.Active("menuBestCounter"));
+        Assert.False(launch.Active("rubiesCounter"));
+
+        PlayerPrefs.SetInt("bestScore", launch.game.scorePerReadyPlayer);
+        PlayerPrefs.SetInt("rubies", 7);
+        launch = launch.Relaunch();
+        Assert.True(launch.Active("menuBestCounter"));
+        Assert.Equal("BEST: " + launch.game.scorePerReadyPlayer, launch.scene.Find("menuBestCounter").GetComponent<Text>().text);
+        Assert.True(launch.Active("rubiesCounter"));
+        Assert.Equal("7", launch.scene.Find("rubiesCounter").GetComponent<Text>().text);
+        launch.Dispose();
+    }
+}
