@@ -27,14 +27,9 @@ public class CustomIAP : MonoBehaviour
 
     void Deliver(string productId)
     {
-        if (productId != removeAdsProductId)
+        if (productId == removeAdsProductId)
         {
-            return;
-        }
-        GameScript game = GetComponent<GameScript>();
-        if (game != null)
-        {
-            game.RemoveAds();
+            GetComponent<GameScript>().RemoveAds();
         }
     }
 }

@@ -17,42 +17,25 @@ public class CustomSoundManager : MonoBehaviour
 
     void Awake()
     {
-        GetSource();
-    }
-
-    AudioSource GetSource()
-    {
         if (source == null)
         {
             source = GetComponent<AudioSource>();
         }
-        return source;
     }
 
     public void PlaySound(CustomSoundEntry entry, float pitch = 1f)
     {
-        if (!soundOn)
+        if (soundOn)
         {
-            return;
+            source.pitch = pitch;
+            source.PlayOneShot(clips[(int)entry]);
         }
-        AudioSource audioSource = GetSource();
-        int index = (int)entry;
-        if (audioSource == null || clips == null || index < 0 || index >= clips.Count || clips[index] == null)
-        {
-            return;
-        }
-        audioSource.pitch = pitch;
-        audioSource.PlayOneShot(clips[index]);
     }
 
     public void SetSound(bool on)
     {
         soundOn = on;
-        AudioSource audioSource = GetSource();
-        if (audioSource != null)
-        {
-            audioSource.mute = !on;
-        }
+        source.mute = !on;
         PlayerPrefs.SetInt("sound", on ? 1 : 0);
         RefreshToggle();
     }

@@ -19,12 +19,7 @@ public class CustomTimer : MonoBehaviour
 
     public void Init()
     {
-        readyTime = DateTime.MinValue;
-        long ticks;
-        if (long.TryParse(PlayerPrefs.GetString(key, ""), out ticks) && ticks >= DateTime.MinValue.Ticks && ticks <= DateTime.MaxValue.Ticks)
-        {
-            readyTime = new DateTime(ticks);
-        }
+        readyTime = new DateTime(long.Parse(PlayerPrefs.GetString(key, "0")));
         seenNotReady = false;
     }
 

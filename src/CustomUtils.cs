@@ -24,52 +24,33 @@ public static class CustomUtils
 
     public static void InitAds(Action bannerLoaded, Action videoCompleted, Action interstitialClosed)
     {
-        if (GalriTraUtils.THIS != null)
-        {
-            GalriTraUtils.THIS.acVideoRewarded = placement => videoCompleted();
-            GalriTraUtils.THIS.acIntersClosed = interstitialClosed;
-        }
-        else
-        {
-            Debug.LogWarning("CustomUtils: no ad bridge to hand the callbacks to");
-        }
+        GalriTraUtils.THIS.acVideoRewarded = placement => videoCompleted();
+        GalriTraUtils.THIS.acIntersClosed = interstitialClosed;
 
         // A later init replaces the earlier banner handler instead of adding to it.
-        if (bannerLoadedHandler != null)
-        {
-            IronSourceEvents.onBannerAdLoadedEvent -= bannerLoadedHandler;
-        }
+        IronSourceEvents.onBannerAdLoadedEvent -= bannerLoadedHandler;
         bannerLoadedHandler = bannerLoaded;
-        if (bannerLoadedHandler != null)
-        {
-            IronSourceEvents.onBannerAdLoadedEvent += bannerLoadedHandler;
-        }
+        IronSourceEvents.onBannerAdLoadedEvent += bannerLoadedHandler;
     }
 
     public static bool IsRewardedVideoReady()
     {
-        return GalriTraUtils.THIS != null && GalriTraUtils.THIS.isVideoLoaded;
+        return GalriTraUtils.THIS.isVideoLoaded;
     }
 
     public static void ShowRewardedVideo()
     {
-        if (GalriTraUtils.THIS != null)
-        {
-            GalriTraUtils.THIS.CallShowVideoReward();
-        }
+        GalriTraUtils.THIS.CallShowVideoReward();
     }
 
     public static bool IsInterstitielReady()
     {
-        return GalriTraUtils.THIS != null && GalriTraUtils.THIS.isFullLoaded;
+        return GalriTraUtils.THIS.isFullLoaded;
     }
 
     public static void ShowInterstitiel()
     {
-        if (GalriTraUtils.THIS != null)
-        {
-            GalriTraUtils.THIS.ShowAdsInterstitial();
-        }
+        GalriTraUtils.THIS.ShowAdsInterstitial();
     }
 
     public static void ShowBanner()
@@ -102,32 +83,17 @@ public static class CustomUtils
 
     public static void InitGameCenter()
     {
-        Social.localUser.Authenticate(success =>
-        {
-            Debug.Log("CustomUtils: sign-in " + (success ? "succeeded" : "failed"));
-        });
+        Social.localUser.Authenticate(success => Debug.Log("Sign-in: " + success));
     }
 
     public static void SubmitScore(int score)
     {
-        Social.ReportScore(score, leaderboardId, success =>
-        {
-            if (!success)
-            {
-                Debug.LogWarning("CustomUtils: score not reported");
-            }
-        });
+        Social.ReportScore(score, leaderboardId, success => { });
     }
 
     public static void SubmitAchievement(string id, int value)
     {
-        Social.ReportProgress(id, (double)value, success =>
-        {
-            if (!success)
-            {
-                Debug.LogWarning("CustomUtils: achievement " + id + " not reported");
-            }
-        });
+        Social.ReportProgress(id, value, success => { });
     }
 
     // Local notifications
