@@ -151,26 +151,17 @@ namespace JavaSide
     {
         public const string receiver = "Singletons";
 
-        public string videoUnitId;
-        public string interstitialUnitId;
-        public object activity;
         public bool videoLoaded;
         public bool interstitialLoaded;
-        public int videosShown;
-        public int interstitialsShown;
 
         public void initVideoReward(string unitId, object activity)
         {
-            videoUnitId = unitId;
-            this.activity = activity;
             Debug.Log("MyAdsController: rewarded video unit " + unitId);
             LoadVideo();
         }
 
         public void initAds(string unitId, object activity)
         {
-            interstitialUnitId = unitId;
-            this.activity = activity;
             Debug.Log("MyAdsController: interstitial unit " + unitId);
             LoadInterstitial();
         }
@@ -182,7 +173,6 @@ namespace JavaSide
 
         public void showVideoReward(object activity, int type)
         {
-            this.activity = activity;
             ShowVideo(type);
         }
 
@@ -193,9 +183,8 @@ namespace JavaSide
                 Debug.Log("MyAdsController: no interstitial loaded");
                 return;
             }
-            interstitialsShown++;
             interstitialLoaded = false;
-            Debug.Log("MyAdsController: interstitial shown (" + interstitialsShown + ")");
+            Debug.Log("MyAdsController: interstitial shown");
             UnityPlayer.UnitySendMessage(receiver, "HandleIntersClosed", "");
             LoadInterstitial();
         }
@@ -207,9 +196,8 @@ namespace JavaSide
                 Debug.Log("MyAdsController: no rewarded video loaded");
                 return;
             }
-            videosShown++;
             videoLoaded = false;
-            Debug.Log("MyAdsController: rewarded video shown, type " + type + " (" + videosShown + ")");
+            Debug.Log("MyAdsController: rewarded video shown, type " + type);
             UnityPlayer.UnitySendMessage(receiver, "OnVideoRewarded", "");
             UnityPlayer.UnitySendMessage(receiver, "OnVideoClosed", "");
             LoadVideo();
@@ -234,25 +222,19 @@ namespace JavaSide
     public class Toast
     {
         public static int LENGTH_SHORT = 0;
-        public static int LENGTH_LONG = 1;
-
-        public static Toast lastShown;
 
         public string text;
-        public int duration;
 
         public static Toast makeText(object context, object text, int duration)
         {
             Toast toast = new Toast();
             toast.text = text == null ? "" : text.ToString();
-            toast.duration = duration;
             Debug.Log("Toast.makeText: " + toast.text);
             return toast;
         }
 
         public void show()
         {
-            lastShown = this;
             Debug.Log("Toast: " + text);
         }
     }

@@ -7,9 +7,6 @@ namespace Billing
 {
     public static class BillingStore
     {
-        public static List<string> purchaseRequests = new List<string>();
-        public static int restoreRequests;
-
         static readonly List<string> bought = new List<string>();
 
         /// <summary>
@@ -26,25 +23,17 @@ namespace Billing
 
         public static void Purchase(string productId, Action<bool> done)
         {
-            purchaseRequests.Add(productId);
             bool isBought = bought.Contains(productId);
             Debug.Log("BillingStore: purchase " + productId + (isBought ? " bought" : " not bought"));
-            if (done != null)
-            {
-                done(isBought);
-            }
+            done(isBought);
         }
 
         public static void Restore(Action<string> restored)
         {
-            restoreRequests++;
             Debug.Log("BillingStore: restore, " + bought.Count + " bought");
             foreach (string productId in bought.ToArray())
             {
-                if (restored != null)
-                {
-                    restored(productId);
-                }
+                restored(productId);
             }
         }
     }

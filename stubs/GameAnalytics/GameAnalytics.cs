@@ -1,13 +1,10 @@
-// Stand-in for the GameAnalytics SDK: keeps each event as a line of text and prints it.
-using System.Collections.Generic;
+// Stand-in for the GameAnalytics SDK: prints each event.
 using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
     public static class GameAnalytics
     {
-        public static List<string> events = new List<string>();
-
         public static void NewDesignEvent(string eventName)
         {
             Add("Design " + eventName);
@@ -30,7 +27,6 @@ namespace GameAnalyticsSDK
 
         static void Add(string text)
         {
-            events.Add(text);
             Debug.Log("GameAnalytics: " + text);
         }
     }

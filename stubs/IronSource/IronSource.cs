@@ -1,4 +1,4 @@
-// Stand-in for the IronSource ad SDK: the agent keeps the banner state and the pause state, and prints each call.
+// Stand-in for the IronSource ad SDK: the agent keeps the banner state and prints each call.
 using System;
 using UnityEngine;
 
@@ -19,20 +19,14 @@ public class IronSource
     }
 
     public bool bannerShowing;
-    public IronSourceBannerSize bannerSize;
-    public IronSourceBannerPosition bannerPosition;
-    public bool applicationPaused;
 
     public void onApplicationPause(bool pause)
     {
-        applicationPaused = pause;
         Debug.Log("IronSource: application " + (pause ? "paused" : "resumed"));
     }
 
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
-        bannerSize = size;
-        bannerPosition = position;
         bannerShowing = true;
         Debug.Log("IronSource: banner " + size + " loaded at " + position);
         IronSourceEvents.RaiseBannerAdLoaded();
@@ -51,15 +45,10 @@ public static class IronSourceEvents
 
     internal static void RaiseBannerAdLoaded()
     {
-        Action handler = onBannerAdLoadedEvent;
-        if (handler != null)
-        {
-            handler();
-        }
+        onBannerAdLoadedEvent?.Invoke();
     }
 }
 
 public class IronSourcePlacement
 {
-    public string placementName;
 }

@@ -5,14 +5,11 @@ namespace Promo
 {
     public static class PromoService
     {
-        public static int requests;
-
         /// <summary>
         /// Whether a promotion is now showing: never, as there is none to offer.
         /// </summary>
         public static bool RequestPromotion()
         {
-            requests++;
             Debug.Log("PromoService: promotion requested, none to offer");
             return false;
         }

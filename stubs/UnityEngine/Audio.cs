@@ -28,49 +28,25 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float pitch = 1f;
-        public float volume = 1f;
         public bool mute;
 
         // Time.time at which the last started clip ends.
         float playingUntil = float.NegativeInfinity;
 
-        // True from Play/PlayOneShot until the clip's length has passed in Time.time.
+        // True from PlayOneShot until the clip's length has passed in Time.time.
         public bool isPlaying
         {
             get { return Time.time < playingUntil; }
         }
 
-        public void Play()
-        {
-            playingUntil = float.NegativeInfinity;
-            Begin(clip);
-        }
-
+        // A muted source doesn't start playing.
         public void PlayOneShot(AudioClip clip)
         {
-            Begin(clip);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            Begin(clip);
-        }
-
-        public void Stop()
-        {
-            playingUntil = float.NegativeInfinity;
-        }
-
-        // Muted sources and missing clips don't start playing.
-        void Begin(AudioClip played)
-        {
-            if (mute || played == null)
+            if (!mute)
             {
-                return;
+                playingUntil = Math.Max(playingUntil, Time.time + clip.length);
             }
-            playingUntil = Math.Max(playingUntil, Time.time + played.length);
         }
     }
 }

@@ -69,14 +69,7 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Clamp(x, 0, width - 1);
-            y = Math.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
+        void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height)
             {
@@ -236,12 +229,6 @@ namespace UnityEngine
             }
             set { current = value; }
         }
-
-        public Material sharedMaterial
-        {
-            get { return current; }
-            set { current = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -309,23 +296,10 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
+            sorted = (Keyframe[])keys.Clone();
+            Array.Sort(sorted, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])sorted.Clone(); }
-            set
-            {
-                sorted = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(sorted, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length
-        {
-            get { return sorted.Length; }
-        }
 
         // Linear between keys, held at the first and last values outside them; 0 with no keys.
         public float Evaluate(float time)
@@ -349,11 +323,6 @@ namespace UnityEngine
                 }
             }
             return sorted[sorted.Length - 1].value;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }
