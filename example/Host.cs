@@ -50,11 +50,7 @@ public class Host
         {
             Dispatch(parts);
         }
-        catch (FormatException)
-        {
-            output.WriteLine(Usage);
-        }
-        catch (IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is IndexOutOfRangeException)
         {
             output.WriteLine(Usage);
         }
@@ -202,22 +198,6 @@ public class Host
 
     object Convert(string arg, Type type)
     {
-        try
-        {
-            return ConvertOrThrow(arg, type);
-        }
-        catch (ArgumentException)
-        {
-            throw new FormatException();
-        }
-        catch (OverflowException)
-        {
-            throw new FormatException();
-        }
-    }
-
-    object ConvertOrThrow(string arg, Type type)
-    {
         if (type == typeof(string))
         {
             return arg;
@@ -267,17 +247,9 @@ public class Host
             output.WriteLine("no shop item: " + itemName);
             return;
         }
-        EventSystem events = EventSystem.current != null ? EventSystem.current : scene.eventSystem;
-        events.SetSelectedGameObject(item);
-        try
-        {
-            shop.SelectCallback();
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
-        }
-        events.SetSelectedGameObject(null);
+        EventSystem.current.SetSelectedGameObject(item);
+        shop.SelectCallback();
+        EventSystem.current.SetSelectedGameObject(null);
         Frames(1);
     }
 

@@ -89,17 +89,12 @@ public class Scene
 
     GameObject Ui(string name, Transform parent, float width, float height, params Type[] components)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
+        GameObject go = Obj(name, parent, typeof(RectTransform));
         ((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
         foreach (Type t in components)
         {
             go.AddComponent(t);
         }
-        objects.Add(go);
         return go;
     }
 
@@ -161,6 +156,17 @@ public class Scene
         Material m = new Material();
         m.color = color;
         return m;
+    }
+
+    // A timer filled while inactive, so that its Awake sees the fields.
+    CustomTimer Timer(string key, Text timeText)
+    {
+        GameObject go = Obj(char.ToUpper(key[0]) + key.Substring(1), null);
+        go.SetActive(false);
+        CustomTimer timer = go.AddComponent<CustomTimer>();
+        timer.key = key;
+        timer.timeText = timeText;
+        return timer;
     }
 
     static AnimationCurve Curve()
@@ -384,17 +390,8 @@ public class Scene
 
         localizer = Obj("Localizer", null, typeof(CustomLocalizer)).GetComponent<CustomLocalizer>();
 
-        GameObject giftTimerObject = Obj("GiftTimer", null);
-        giftTimerObject.SetActive(false);
-        giftTimer = giftTimerObject.AddComponent<CustomTimer>();
-        giftTimer.key = "giftTimer";
-        giftTimer.timeText = giftReminderPanel.transform.Find("Text").GetComponent<Text>();
-
-        GameObject wordTimerObject = Obj("WordTimer", null);
-        wordTimerObject.SetActive(false);
-        wordTimer = wordTimerObject.AddComponent<CustomTimer>();
-        wordTimer.key = "wordTimer";
-        wordTimer.timeText = wordTimerText.GetComponent<Text>();
+        giftTimer = Timer("giftTimer", giftReminderPanel.transform.Find("Text").GetComponent<Text>());
+        wordTimer = Timer("wordTimer", wordTimerText.GetComponent<Text>());
 
         eventSystem = Obj("EventSystem", null, typeof(EventSystem)).GetComponent<EventSystem>();
 
@@ -489,8 +486,8 @@ public class Scene
         wordTimer.onReady.AddListener(game.WordReady);
 
         soundObject.SetActive(true);
-        giftTimerObject.SetActive(true);
-        wordTimerObject.SetActive(true);
+        giftTimer.gameObject.SetActive(true);
+        wordTimer.gameObject.SetActive(true);
 
         // Initial states, as in the game's scene: the menu shows and the rest waits.
         foreach (GameObject go in new GameObject[] { gameContainer, gameover, settings, shop, reward, videoPanel, ratePanel, giftPanel,

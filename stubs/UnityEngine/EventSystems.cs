@@ -14,26 +14,8 @@ namespace UnityEngine.EventSystems
             currentSelectedGameObject = selected;
         }
 
-        void Awake()
-        {
-            MakeCurrent();
-        }
-
-        void OnEnable()
-        {
-            MakeCurrent();
-        }
-
-        void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
-
         // The first live event system becomes current (== null is also true once destroyed).
-        void MakeCurrent()
+        void OnEnable()
         {
             if (current == null)
             {

@@ -7,20 +7,13 @@ namespace UnityEngine.SocialPlatforms
 {
     public class LocalUser
     {
-        public bool authenticated;
-        public string userName = "Player";
-
         /// <summary>
         /// The local stand-in has no account server: the player signs in locally.
         /// </summary>
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            Debug.Log("Social: local player " + userName + " signed in");
-            if (callback != null)
-            {
-                callback(true);
-            }
+            Debug.Log("Social: local player signed in");
+            callback(true);
         }
     }
 }
@@ -41,10 +34,7 @@ namespace UnityEngine
                 bestScores[board] = score;
             }
             Debug.Log("Social: score " + score + " on " + board + ", best " + bestScores[board]);
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback(true);
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -55,10 +45,7 @@ namespace UnityEngine
                 achievementProgress[achievementID] = progress;
             }
             Debug.Log("Social: achievement " + achievementID + " at " + progress + ", highest " + achievementProgress[achievementID]);
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback(true);
         }
     }
 }

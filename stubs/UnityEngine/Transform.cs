@@ -102,6 +102,7 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
+            // A destroyed parent counts as none.
             if (newParent == null)
             {
                 newParent = null;

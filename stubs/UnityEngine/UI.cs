@@ -33,38 +33,24 @@ namespace UnityEngine.UI
 
         public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public Vector2 velocity;
 
+        // No inertia is simulated, so there is no movement to stop.
         public void StopMovement()
         {
-            velocity = Vector2.zero;
         }
 
         // Scrollable width: content width minus the width of this view's own RectTransform.
         float HiddenWidth()
         {
-            RectTransform viewport = transform as RectTransform;
-            float viewportWidth = viewport != null ? viewport.rect.width : 0f;
-            return content.rect.width - viewportWidth;
+            return content.rect.width - ((RectTransform)transform).rect.width;
         }
 
         public float horizontalNormalizedPosition
         {
-            get
-            {
-                if (content == null)
-                {
-                    return 0f;
-                }
-                float hidden = HiddenWidth();
-                return hidden > 0f ? -content.anchoredPosition.x / hidden : 0f;
-            }
+            get { return -content.anchoredPosition.x / HiddenWidth(); }
             set
             {
-                if (content != null)
-                {
-                    content.anchoredPosition = new Vector2(-HiddenWidth() * value, content.anchoredPosition.y);
-                }
+                content.anchoredPosition = new Vector2(-HiddenWidth() * value, content.anchoredPosition.y);
                 onValueChanged.Invoke(new Vector2(value, 0f));
             }
         }
