@@ -10,12 +10,10 @@ namespace Example;
 public class Scene
 {
     public GameScript game;
-    public CustomIAP iap;
     public ShopController shopBalls, shopTiles;
     public CustomSoundManager sound;
     public CustomLocalizer localizer;
     public CustomTimer giftTimer, wordTimer;
-    public EventSystem eventSystem;
 
     // Every object made here, in creation order, so that Find also reaches inactive ones.
     public List<GameObject> objects = new List<GameObject>();
@@ -139,9 +137,7 @@ public class Scene
 
     GameObject SpriteObj(string name, Transform parent)
     {
-        GameObject go = Obj(name, parent, typeof(SpriteRenderer));
-        go.GetComponent<SpriteRenderer>().sprite = new Sprite();
-        return go;
+        return Obj(name, parent, typeof(SpriteRenderer));
     }
 
     GameObject TextMeshObj(string name, Transform parent, string text)
@@ -319,7 +315,6 @@ public class Scene
         GameObject gameoverButtons = Ui("gameoverButtons", gameover.transform, 750, 150);
         Button("gameover_RetryButton", gameoverButtons.transform);
         Button("gameover_ShareButton", gameoverButtons.transform);
-        Button("gameover_LeaderboardButton", gameoverButtons.transform);
 
         GameObject settings = Ui("settingsContainer", canvas, 750, 1334);
         Label("settings_Info", settings.transform, "SETTINGS");
@@ -393,12 +388,12 @@ public class Scene
         giftTimer = Timer("giftTimer", giftReminderPanel.transform.Find("Text").GetComponent<Text>());
         wordTimer = Timer("wordTimer", wordTimerText.GetComponent<Text>());
 
-        eventSystem = Obj("EventSystem", null, typeof(EventSystem)).GetComponent<EventSystem>();
+        Obj("EventSystem", null, typeof(EventSystem));
 
         // The game: Awake runs inside AddComponent and uses only PlayerPrefs and statics.
         GameObject gameHolder = Obj("Game", null);
         game = gameHolder.AddComponent<GameScript>();
-        iap = gameHolder.AddComponent<CustomIAP>();
+        gameHolder.AddComponent<CustomIAP>();
 
         game.ball = ball;
         game.ballTransform = ball.transform;

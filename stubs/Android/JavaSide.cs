@@ -49,11 +49,6 @@ namespace JavaSide
             }
             return value.GetType().Name;
         }
-
-        public static bool IsJavaSide(object value)
-        {
-            return value != null && value.GetType().Namespace == typeof(JavaClasses).Namespace;
-        }
     }
 
     /// <summary>
@@ -129,18 +124,12 @@ namespace JavaSide
         {
             bool found = packageName != null && installed.Contains(packageName);
             Debug.Log("PackageManager: " + packageName + (found ? " is installed" : " is not installed"));
-            return found ? new Intent(packageName) : null;
+            return found ? new Intent() : null;
         }
     }
 
     public class Intent
     {
-        public string packageName;
-
-        public Intent(string packageName)
-        {
-            this.packageName = packageName;
-        }
     }
 
     /// <summary>
@@ -249,11 +238,6 @@ namespace JavaSide
         public JavaString(string value)
         {
             this.value = value;
-        }
-
-        public override string ToString()
-        {
-            return value;
         }
     }
 

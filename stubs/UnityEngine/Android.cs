@@ -68,11 +68,6 @@ namespace UnityEngine
             return Wrap<T>(Invoke(methodName, args, instance == null));
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Invoke(methodName, args, true);
-        }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             return Wrap<T>(Invoke(methodName, args, true));
@@ -85,17 +80,7 @@ namespace UnityEngine
             {
                 return Wrap<T>(field.GetValue(null));
             }
-            PropertyInfo property = javaType.GetProperty(fieldName, BindingFlags.Public | BindingFlags.Static);
-            if (property != null)
-            {
-                return Wrap<T>(property.GetValue(null));
-            }
             throw new AndroidJavaException("No static field " + fieldName + " in " + javaClassName);
-        }
-
-        public override string ToString()
-        {
-            return "AndroidJavaObject(" + javaClassName + ")";
         }
 
         protected static Type FindClass(string className)
@@ -111,11 +96,6 @@ namespace UnityEngine
         object Invoke(string methodName, object[] args, bool isStatic)
         {
             object[] values = Unwrap(args);
-            // A plain value answers toString as Java would.
-            if (!isStatic && methodName == "toString" && values.Length == 0 && !JavaClasses.IsJavaSide(instance))
-            {
-                return instance == null ? null : instance.ToString();
-            }
             BindingFlags flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
             Type type = isStatic || instance == null ? javaType : instance.GetType();
             foreach (MethodInfo method in type.GetMethods(flags))

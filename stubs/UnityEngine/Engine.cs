@@ -16,15 +16,6 @@ namespace UnityEngine
         static List<Object> destroyQueue = new List<Object>();
         static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        public static void Run(float seconds)
-        {
-            int frames = Mathf.RoundToInt(seconds * 60);
-            for (int i = 0; i < frames && !quitRequested; i++)
-            {
-                Step(1f / 60f);
-            }
-        }
-
         public static void Step(float dt)
         {
             DestroyQueued();
@@ -315,11 +306,6 @@ namespace UnityEngine
             coroutines.Add(c);
             Resume(c);
             return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            coroutines.RemoveAll(c => ReferenceEquals(c.owner, owner));
         }
 
         static void Resume(Coroutine c)

@@ -62,34 +62,13 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
         }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            if (original is GameObject go)
-            {
-                return Engine.Clone(go);
-            }
-            if (original is Component component)
-            {
-                GameObject clone = Engine.Clone(component.gameObject);
-                return clone.components[component.gameObject.components.IndexOf(component)];
-            }
-            Object copy = original.CloneShallow();
-            copy.name = original.name + "(Clone)";
-            return copy;
+            return Engine.Clone(original);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -115,21 +94,13 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool activeFlag = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] componentTypes)
+        public GameObject(string name)
         {
             this.name = name;
             Transform t = new Transform();
             t.owner = this;
             components.Add(t);
             Engine.Register(this);
-            foreach (Type type in componentTypes)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform
@@ -209,24 +180,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T found = activeInHierarchy ? GetComponent<T>() : default(T);
-            if (found != null)
-            {
-                return found;
-            }
-            foreach (Transform child in transform)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
@@ -280,21 +233,6 @@ namespace UnityEngine
         {
             return owner.GetComponent<T>();
         }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            owner.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component
@@ -304,18 +242,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return enabledFlag; }
-            set
-            {
-                if (enabledFlag == value)
-                {
-                    return;
-                }
-                enabledFlag = value;
-                if (this is MonoBehaviour b && owner.activeInHierarchy && b.awoken)
-                {
-                    Engine.CallScript(b, value ? "OnEnable" : "OnDisable", null, false);
-                }
-            }
         }
 
         public bool isActiveAndEnabled
@@ -332,11 +258,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
     }
 

@@ -27,13 +27,10 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
 
-        public int depth;
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
         // The blank contents (transparent black) at (x, y), y counted from the bottom.
@@ -43,29 +40,15 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat
-    {
-        RGB24,
-        ARGB32,
-        RGBA32
-    }
-
     public class Texture2D : Texture
     {
-        public TextureFormat format;
-
         // Row by row from the bottom row up, as Unity stores them.
         Color[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
             pixels = new Color[width * height];
         }
 
@@ -97,12 +80,10 @@ namespace UnityEngine
         {
         }
 
-        // PNG of the pixels: 8-bit RGB for RGB24, else 8-bit RGBA; top row first.
+        // PNG of the pixels: 8-bit RGBA; top row first.
         public byte[] EncodeToPNG()
         {
-            bool alpha = format != TextureFormat.RGB24;
-            int channels = alpha ? 4 : 3;
-            byte[] raw = new byte[height * (1 + width * channels)];
+            byte[] raw = new byte[height * (1 + width * 4)];
             int i = 0;
             for (int y = height - 1; y >= 0; y--)
             {
@@ -113,10 +94,7 @@ namespace UnityEngine
                     raw[i++] = ToByte(c.r);
                     raw[i++] = ToByte(c.g);
                     raw[i++] = ToByte(c.b);
-                    if (alpha)
-                    {
-                        raw[i++] = ToByte(c.a);
-                    }
+                    raw[i++] = ToByte(c.a);
                 }
             }
 
@@ -130,7 +108,7 @@ namespace UnityEngine
             WriteInt(header, 0, width);
             WriteInt(header, 4, height);
             header[8] = 8;
-            header[9] = (byte)(alpha ? 6 : 2);
+            header[9] = 6;
 
             MemoryStream png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
@@ -192,28 +170,16 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static Color fogColor = Color.gray;
+        public static Color fogColor;
     }
 
     public class Material : Object
     {
         public Color color = Color.white;
-
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            name = source.name;
-        }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-
         Material current;
 
         // Plain data: no per-renderer copy is made. An empty renderer gets a fresh material on first use.
@@ -238,7 +204,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class TextMesh : Component

@@ -47,7 +47,6 @@ namespace UnityEngine.UI
 
         public float horizontalNormalizedPosition
         {
-            get { return -content.anchoredPosition.x / HiddenWidth(); }
             set
             {
                 content.anchoredPosition = new Vector2(-HiddenWidth() * value, content.anchoredPosition.y);
