@@ -143,7 +143,7 @@ public class Host
         }
         foreach (Component c in Scripts(target))
         {
-            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(x => x.Name == methodName && !x.IsGenericMethod).OrderBy(x => x.GetParameters().Length))
             {
                 ParameterInfo[] ps = m.GetParameters();

@@ -155,13 +155,13 @@ public class Scene
     }
 
     // A timer filled while inactive, so that its Awake sees the fields.
-    CustomTimer Timer(string key, Text timeText)
+    CustomTimer Timer(string key, params Text[] timeTexts)
     {
         GameObject go = Obj(char.ToUpper(key[0]) + key.Substring(1), null);
         go.SetActive(false);
         CustomTimer timer = go.AddComponent<CustomTimer>();
         timer.key = key;
-        timer.timeText = timeText;
+        timer.timeTexts = timeTexts;
         return timer;
     }
 
@@ -386,7 +386,7 @@ public class Scene
         localizer = Obj("Localizer", null, typeof(CustomLocalizer)).GetComponent<CustomLocalizer>();
 
         giftTimer = Timer("giftTimer", giftReminderPanel.transform.Find("Text").GetComponent<Text>());
-        wordTimer = Timer("wordTimer", wordTimerText.GetComponent<Text>());
+        wordTimer = Timer("wordTimer", wordTimerText.GetComponent<Text>(), nextWordTimer.GetComponent<Text>());
 
         Obj("EventSystem", null, typeof(EventSystem));
 

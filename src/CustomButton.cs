@@ -2,8 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A button that can pulse its own Image between defaultColor and a lighter colour to draw the
-/// eye. resetFlash stops the pulse and puts defaultColor back.
+/// A button that can pulse its own Image between defaultColor and the same colour at half its
+/// opacity to draw the eye, whatever defaultColor is. resetFlash stops the pulse and puts
+/// defaultColor back.
 /// </summary>
 public class CustomButton : MonoBehaviour
 {
@@ -50,9 +51,9 @@ public class CustomButton : MonoBehaviour
         // Unscaled time, so the pulse keeps its pace while the game runs in slow motion.
         flashTime += Time.unscaledDeltaTime;
         float phase = (flashTime % flashPeriod) / flashPeriod;
-        // Up to the light colour in the first half of the period, back down in the second.
+        // Down to half opacity in the first half of the period, back up in the second.
         float t = phase < 0.5f ? phase * 2f : (1f - phase) * 2f;
-        Color light = Color.Lerp(defaultColor, Color.white, 0.5f);
+        Color light = new Color(defaultColor.r, defaultColor.g, defaultColor.b, defaultColor.a / 2f);
         image.color = Color.Lerp(defaultColor, light, t);
     }
 }

@@ -6,13 +6,14 @@ using UnityEngine.UI;
 /// <summary>
 /// A countdown to a moment in real time that survives restarts: the ready time is saved under
 /// its own PlayerPrefs key as DateTime ticks. With nothing saved the timer is ready. onReady runs
-/// once when the countdown runs out while the game is running.
+/// once when the countdown runs out while the game is running. Each of timeTexts shows the time
+/// left.
 /// </summary>
 public class CustomTimer : MonoBehaviour
 {
     public string key = "timer";
     public UnityEvent onReady = new UnityEvent();
-    public Text timeText;
+    public Text[] timeTexts = new Text[0];
 
     DateTime readyTime = DateTime.MinValue;
     bool seenNotReady = false;
@@ -42,7 +43,7 @@ public class CustomTimer : MonoBehaviour
         if (!Ready())
         {
             seenNotReady = true;
-            if (timeText != null)
+            foreach (Text timeText in timeTexts)
             {
                 timeText.text = FormatTimeLeft(readyTime - DateTime.Now);
             }

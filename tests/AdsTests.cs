@@ -71,8 +71,9 @@ public class AdsTests
         Assert.True(l.Active("gameoverContainer"));
 
         // Without ads the ad game over shows the screen at once and the count restarts at 1.
-        l.Run("send Game Retry");
-        l.game.ads = false;
+        Billing.BillingStore.MarkBought("com.telbetor.hop.remove_ads");
+        l.Run("send Game Retry", "send Game TryRemoveAds");
+        Assert.False(l.game.ads);
         l.game.gameOversCount = l.game.gameOversPerAd - 1;
         PlayToMiss(l);
         Assert.True(l.Active("gameoverContainer"));
@@ -81,17 +82,11 @@ public class AdsTests
     }
 
     [Fact]
-    public void BannerLoadsAfterTheFirstGameAndRemoveAdsDestroysIt()
+    public void TheBridgeShowsAToastOnTheJavaSide()
     {
-        IronSource.Agent.bannerShowing = false;
         Launch l = new Launch();
-        Assert.False(IronSource.Agent.bannerShowing);
-        PlayToMiss(l);
-        Assert.True(IronSource.Agent.bannerShowing);
-        l.Run("send Game RemoveAds");
-        Assert.False(IronSource.Agent.bannerShowing);
-        Assert.False(l.game.ads);
-        Assert.Equal(0, PlayerPrefs.GetInt("ads", 1));
+        l.Run("send Singletons showToastOnUiThread Saved to your photos");
+        Assert.Contains("Toast: Saved to your photos", l.output.ToString());
         l.Dispose();
     }
 }

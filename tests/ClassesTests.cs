@@ -89,32 +89,19 @@ public class ClassesTests
         launch.Dispose();
     }
 
+    // A word earned makes the shop button flash, in the night theme too; a theme switch resets it.
     [Fact]
-    public void TheFirstTapWithNoPromotionShowingStartsARunAndLocksThePromotion()
-    {
-        TelbetorPromo.finished = false;
-        Launch launch = new Launch();
-        launch.Run("tap");
-        Assert.False(launch.game.gameOver);
-        Assert.True(launch.Active("gameContainer"));
-        Assert.False(launch.Active("menuContainer"));
-        Assert.True(TelbetorPromo.finished);
-        launch.Dispose();
-    }
-
-    // A word earned makes the shop button flash; two theme switches end on the day theme.
-    [Fact]
-    public void AFlashingButtonPulsesUntilResetThenKeepsItsDefaultColour()
+    public void AFlashingButtonPulsesInTheNightThemeUntilResetThenKeepsItsDefaultColour()
     {
         Launch launch = new Launch();
         PlayerPrefs.SetInt("bestScore", 10);
         PlayerPrefs.SetInt("wordsCollected", 5);
+        PlayerPrefs.SetInt("useNightTheme", 1);
         launch = launch.Relaunch();
-        Color day = launch.game.defaultDarkColor2;
         launch.Run("wait 0.25");
-        Assert.NotEqual(day, Img(launch, "shopButton"));
-        launch.Run("send Game SwitchColorScheme false", "send Game SwitchColorScheme false", "wait 0.25");
-        Assert.Equal(day, Img(launch, "shopButton"));
+        Assert.NotEqual(Color.white, Img(launch, "shopButton"));
+        launch.Run("send Game SwitchColorScheme false", "wait 0.25");
+        Assert.Equal(launch.game.defaultDarkColor2, Img(launch, "shopButton"));
         launch.Dispose();
     }
 }

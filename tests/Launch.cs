@@ -21,6 +21,11 @@ public sealed class Launch : IDisposable
     public Launch(string dataPath = null, int seed = 1)
     {
         Engine.Reset();
+        // A new install comes with an account that has bought nothing.
+        if (dataPath == null)
+        {
+            Billing.BillingStore.Clear();
+        }
         this.dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", this.dataPath);
         Console.SetOut(output);

@@ -8,9 +8,11 @@ using Xunit;
 public class PlayTests
 {
     // After each landing, drags toward the next tile's z (plus off) until score reaches points or the ball falls.
-    static void Play(Launch l, int points, float off = 0)
+    // Returns the highest the ball went.
+    static float Play(Launch l, int points, float off = 0)
     {
         GameScript g = l.game;
+        float top = 0;
         for (int n = 0; n < 500 && !g.gameOver && g.score < points; n++)
         {
             int s = g.score;
@@ -18,9 +20,11 @@ public class PlayTests
             l.Run("press", "drag " + (-40 * dz).ToString(CultureInfo.InvariantCulture), "release");
             for (int i = 0; i < 90 && g.score == s && !g.gameOver; i++)
             {
-                l.Run("wait 0.02");
+                l.Run("wait 0.01");
+                top = Mathf.Max(top, g.ballTransform.position.y);
             }
         }
+        return top;
     }
 
     static Launch Started()
@@ -62,12 +66,15 @@ public class PlayTests
     [Fact]
     public void TapStartsARunAndEachSteeredLandingScoresAndSpawnsATileFurtherOn()
     {
+        TelbetorPromo.finished = false;
         Launch l = Started();
+        Assert.True(TelbetorPromo.finished);
         Assert.False(l.Active("menuContainer"));
         Assert.True(l.Active("gameContainer"));
         Assert.Equal(1, PlayerPrefs.GetInt("attempts"));
         float last = l.game.tilesPool[3].position.x;
-        Play(l, 3);
+        Assert.Equal(4, Play(l, 3), 1);
+        Assert.Equal(1, l.game.ballTransform.position.y, 3);
         Assert.False(l.game.gameOver);
         Assert.Equal("3", Text(l, "scoreCounter"));
         Assert.Equal(last + 2 * l.game.tileGap, l.game.tilesPool[3].position.x);
@@ -80,8 +87,11 @@ public class PlayTests
         Launch l = Started();
         Play(l, 2);
         Play(l, 3, 5);
-        l.Run("wait 1");
         Assert.True(l.game.gameOver);
+        Assert.Equal(2, l.game.score);
+        l.Run("wait 0.15");
+        Assert.False(l.Active("gameoverContainer"));
+        l.Run("wait 0.85");
         Assert.True(l.game.ballTransform.position.y < -20);
         Assert.Equal("NEW BEST", Text(l, "game_Best"));
         Assert.Equal(2, PlayerPrefs.GetInt("bestScore"));
@@ -98,6 +108,8 @@ public class PlayTests
     public void TheGiftPaysTheFirstAmountResetsItsTimerAndClosingRebuildsThePanels()
     {
         Launch l = Over(2, 150);
+        Assert.Equal("BEST: 10", Text(l, "game_Best"));
+        Assert.Equal("150/200", Text(l, "ballReminderPanel/Text"));
         Assert.Equal("giftPanel ballReminderPanel", Panels(l));
         l.Run("send Game OpenGemsReward false", "wait 2");
         Assert.True(l.Active("rewardContainer"));
@@ -192,16 +204,6 @@ public class PlayTests
         Assert.Equal("1", Text(l, "rubiesCounter"));
         Assert.Equal(1, PlayerPrefs.GetInt("currentBonusWordProgress"));
         Assert.Equal("B<color=#ddddddff>ONUS</color>", Text(l, "bonusWordGameplay"));
-        l.Dispose();
-    }
-
-    [Fact]
-    public void AReadyPlayerBelowTheBestSeesTheBestAndTheBallReminderWithItsRubies()
-    {
-        Launch l = Over(2, 150);
-        Assert.Equal("BEST: 10", Text(l, "game_Best"));
-        Assert.Equal(10, PlayerPrefs.GetInt("bestScore"));
-        Assert.Equal("150/200", Text(l, "ballReminderPanel/Text"));
         l.Dispose();
     }
 

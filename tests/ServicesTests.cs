@@ -77,11 +77,13 @@ public class ServicesTests
     }
 
     [Fact]
-    public void RemoveAdsAndRestoreTurnAdsOffOnlyOnceTheProductIsBought()
+    public void BannerAfterTheFirstGameAndRemoveAdsAndRestoreTurnAdsOffOnlyOnceTheProductIsBought()
     {
+        IronSource.Agent.bannerShowing = false;
         Launch l = new Launch();
+        Assert.False(IronSource.Agent.bannerShowing);
         PlayToMiss(l);
-        l.Run("send Game OpenSettings", "send Game TryRemoveAds", "send Game TryRestore");
+        l.Run("send Game OpenSettings", "send Game TryRemoveAds", "send Game TryRestore", "send Game Deliver com.telbetor.hop.remove_ads");
         Assert.True(l.game.ads);
         Assert.True(IronSource.Agent.bannerShowing);
 

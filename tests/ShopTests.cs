@@ -10,11 +10,15 @@ public class ShopTests
     static Vector3 At(Launch l, string name) => l.scene.Find(name).transform.localPosition;
 
     [Fact]
-    public void CompleteWordButtonPaysCountsAndStartsTheNextWord()
+    public void CompleteWordButtonPaysCountsAndStartsTheNextWordAtOnceAfterTheVideo()
     {
         Launch l = new Launch();
+        PlayerPrefs.SetInt("attempts", 5);
+        PlayerPrefs.SetInt("bestScore", 10);
+        PlayerPrefs.SetInt("currentBonusWordProgress", 5);
+        l = l.Relaunch();
         l.Run("tap", "wait 4");
-        l.game.currentBonusWordProgress = 5;
+        Assert.True(l.Active("bonusWordPanel"));
         l.Run("send Game BonusWordButtonClick", "wait 3");
         Assert.True(l.Active("rewardContainer"));
         Assert.Equal("+" + l.game.rubiesPerWord, Text(l, "reward_Gems/countField"));
@@ -22,8 +26,17 @@ public class ShopTests
         Assert.Equal(1, PlayerPrefs.GetInt("wordsCollected"));
         Assert.Equal(0, PlayerPrefs.GetInt("currentBonusWordProgress", -1));
         Assert.False(l.game.wordTimer.Ready());
-        l.Run("send Game CloseReward");
+        l.Run("wait 2");
+        Assert.True(l.Active("reward_GetWordNowPanel"));
+        Assert.Equal(Text(l, "bonusWordPanel/Word/Timer"), Text(l, "NextWordTime/timer"));
+        Assert.Matches("^0:[23][0-9]$", Text(l, "NextWordTime/timer"));
+        l.Run("send Game StartVideo", "wait 1");
+        Assert.True(l.game.wordTimer.Ready());
+        Assert.False(l.Active("rewardContainer"));
         Assert.True(l.Active("gameoverContainer"));
+        Assert.True(l.Active("bonusWordPanel/Word"));
+        string word = PlayerPrefs.GetString("currentBonusWord");
+        Assert.Equal("<color=#AE3D77FF>" + word + "</color>", Text(l, "bonusWordPanel/Word"));
         l.Dispose();
     }
 
@@ -86,11 +99,12 @@ public class ShopTests
         Assert.Equal(c0, g.colors[3]);
         Assert.Equal(c3.ToString(), g.tilesMaterial.color.ToString());
 
+        // The second click ends the first shake at its start before shaking again.
         Vector3 at = At(l, "Tile4");
-        l.Run("click Tile4", "click Tile4");
-        Assert.NotEqual(at, At(l, "Tile4"));
-        l.Run("wait 1");
-        Assert.Equal(at, At(l, "Tile4"));
+        l.Run("click Tile4", "wait 0.05");
+        Assert.True(Mathf.Abs(At(l, "Tile4").x - at.x) > 1);
+        l.Run("click Tile4", "wait 0.6");
+        Assert.Equal(at.x, At(l, "Tile4").x, 3);
         Assert.Equal("Tile3", PlayerPrefs.GetString("tile"));
 
         l.Run("click RandomTile", "send Game CloseShop");
@@ -150,26 +164,16 @@ public class ShopTests
     }
 
     [Fact]
-    public void SettingsOpenAndClose()
+    public void SettingsOpenAndEscapeClosesSettingsOrTheShop()
     {
         Launch l = new Launch();
         l.Run("send Game OpenSettings");
         Assert.True(l.Active("settingsContainer"));
         Assert.True(l.Active("whitePanel"));
         Assert.False(l.Active("menuContainer"));
-        l.Run("send Game CloseSettings");
+        l.Run("back");
         Assert.False(l.Active("settingsContainer"));
         Assert.False(l.Active("whitePanel"));
-        Assert.True(l.Active("menuContainer"));
-        l.Dispose();
-    }
-
-    [Fact]
-    public void EscapeClosesSettingsOrTheShop()
-    {
-        Launch l = new Launch();
-        l.Run("send Game OpenSettings", "back");
-        Assert.False(l.Active("settingsContainer"));
         Assert.True(l.Active("menuContainer"));
         l.Run("send Game OpenShop", "back");
         Assert.False(l.Active("shopContainer"));

@@ -21,6 +21,14 @@ namespace Billing
             }
         }
 
+        /// <summary>
+        /// Only for a test's own call: a new account, with nothing bought.
+        /// </summary>
+        public static void Clear()
+        {
+            bought.Clear();
+        }
+
         public static void Purchase(string productId, Action<bool> done)
         {
             bool isBought = bought.Contains(productId);
