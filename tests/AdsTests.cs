@@ -1,17 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class AdsTests
 {
-    // Taps to play and runs unsteered until the miss, then through the 0.2 s to GameOver.
-    static void PlayToMiss(Launch l)
-    {
-        l.Run("tap");
-        for (int i = 0; i < 300 && !l.game.gameOver; i++) l.Run("wait 0.02");
-        l.Run("wait 0.3");
-    }
-
     [Fact]
     public void GameOverVideoRewardsRubiesAndRestartsTheAdCount()
     {
@@ -20,7 +11,7 @@ public class AdsTests
         g.attempts = g.attemptsPerReadyPlayer;
         g.bestScore = g.scorePerReadyPlayer;
         g.gameOversCount = g.gameOversPerAd - 2;
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.True(l.Active("gameoverContainer"));
         Assert.True(l.Active("videoPanel"));
         int rubies = g.rubies;
@@ -29,10 +20,10 @@ public class AdsTests
         Assert.Equal(0, g.gameOversCount);
         l.Run("wait 2");
         Assert.True(l.Active("rewardContainer"));
-        Assert.Equal("+" + g.rubiesPerVideo, l.scene.Find("reward_Gems/countField").GetComponent<Text>().text);
+        Assert.Equal("+" + g.rubiesPerVideo, l.Text("reward_Gems/countField"));
         l.Run("wait 1");
         Assert.Equal(rubies + g.rubiesPerVideo, g.rubies);
-        Assert.Equal("" + g.rubies, l.scene.Find("rubiesCounter").GetComponent<Text>().text);
+        Assert.Equal("" + g.rubies, l.Text("rubiesCounter"));
         Assert.Equal(g.rubies, PlayerPrefs.GetInt("rubies"));
         l.Dispose();
     }
@@ -45,7 +36,7 @@ public class AdsTests
         g.attempts = g.attemptsPerReadyPlayer;
         g.bestScore = g.scorePerReadyPlayer;
         g.giftProgressCounter = 0;
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.True(l.Active("giftPanel"));
         l.Run("send Game OpenGemsReward 0", "wait 4");
         Assert.True(l.Active("reward_OneMorePanel"));
@@ -64,7 +55,7 @@ public class AdsTests
     {
         Launch l = new Launch();
         l.game.gameOversCount = l.game.gameOversPerAd - 1;
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.False(l.Active("gameoverContainer"));
         Assert.Equal(0, l.game.gameOversCount);
         l.Run("wait 1");
@@ -75,7 +66,7 @@ public class AdsTests
         l.Run("send Game Retry", "send Game TryRemoveAds");
         Assert.False(l.game.ads);
         l.game.gameOversCount = l.game.gameOversPerAd - 1;
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.True(l.Active("gameoverContainer"));
         Assert.Equal(1, l.game.gameOversCount);
         l.Dispose();

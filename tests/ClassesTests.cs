@@ -7,7 +7,6 @@ using Xunit;
 public class ClassesTests
 {
     static Color Img(Launch l, string name) { return l.scene.Find(name).GetComponent<Image>().color; }
-    static string Text(Launch l, string name) { return l.scene.Find(name).GetComponent<Text>().text; }
 
     [Fact]
     public void TheNightThemeIsSavedAndAppliedAgainToTheMenuAndButtonsAtTheNextLaunch()
@@ -51,7 +50,7 @@ public class ClassesTests
             Launch launch = new Launch();
             PlayerPrefs.SetInt("bestScore", 12);
             launch = launch.Relaunch();
-            Assert.Equal("BEST: 12", Text(launch, "menuBestCounter"));
+            Assert.Equal("BEST: 12", launch.Text("menuBestCounter"));
             launch.Dispose();
         }
         finally
@@ -78,14 +77,14 @@ public class ClassesTests
         game.giftTimer.Reset(1);
         game.wordTimer.Reset(1);
         launch.Run("wait 0.1");
-        Assert.Equal("0:01", Text(launch, "giftReminderPanel/Text"));
-        Assert.Equal("0:01", Text(launch, "bonusWordPanel/Word/Timer"));
+        Assert.Equal("0:01", launch.Text("giftReminderPanel/Text"));
+        Assert.Equal("0:01", launch.Text("bonusWordPanel/Word/Timer"));
         Thread.Sleep(1100);
         launch.Run("wait 0.5");
         Assert.False(launch.Active("giftReminderPanel"));
         Assert.True(launch.Active("giftPanel"));
         Assert.False(launch.Active("bonusWordPanel/Word/Timer"));
-        Assert.Equal("<color=#AE3D77FF>BONUS</color>", Text(launch, "bonusWordPanel/Word"));
+        Assert.Equal("<color=#AE3D77FF>BONUS</color>", launch.Text("bonusWordPanel/Word"));
         launch.Dispose();
     }
 

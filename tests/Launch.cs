@@ -53,6 +53,25 @@ public sealed class Launch : IDisposable
         return scene.Find(name).activeInHierarchy;
     }
 
+    public string Text(string name)
+    {
+        return scene.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    /// <summary>
+    /// Taps to play with the score set, runs unsteered until the miss, then through the 0.2 s to GameOver.
+    /// </summary>
+    public void PlayToMiss(int score = 0)
+    {
+        Run("tap");
+        game.score = score;
+        for (int i = 0; i < 300 && !game.gameOver; i++)
+        {
+            Run("wait 0.02");
+        }
+        Run("wait 0.3");
+    }
+
     /// <summary>
     /// Ends this launch (saving its data) and starts the next one on the same data.
     /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class LaunchTests
@@ -17,9 +16,9 @@ public class LaunchTests
         PlayerPrefs.SetInt("rubies", 7);
         launch = launch.Relaunch();
         Assert.True(launch.Active("menuBestCounter"));
-        Assert.Equal("BEST: " + launch.game.scorePerReadyPlayer, launch.scene.Find("menuBestCounter").GetComponent<Text>().text);
+        Assert.Equal("BEST: " + launch.game.scorePerReadyPlayer, launch.Text("menuBestCounter"));
         Assert.True(launch.Active("rubiesCounter"));
-        Assert.Equal("7", launch.scene.Find("rubiesCounter").GetComponent<Text>().text);
+        Assert.Equal("7", launch.Text("rubiesCounter"));
         launch.Dispose();
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PlayTests
@@ -52,11 +51,6 @@ public class PlayTests
         return l;
     }
 
-    static string Text(Launch l, string name)
-    {
-        return l.scene.Find(name).GetComponent<Text>().text;
-    }
-
     static string Panels(Launch l)
     {
         return string.Join(" ", l.scene.Find("gameoverContainer").transform.Cast<Transform>()
@@ -76,7 +70,7 @@ public class PlayTests
         Assert.Equal(4, Play(l, 3), 1);
         Assert.Equal(1, l.game.ballTransform.position.y, 3);
         Assert.False(l.game.gameOver);
-        Assert.Equal("3", Text(l, "scoreCounter"));
+        Assert.Equal("3", l.Text("scoreCounter"));
         Assert.Equal(last + 2 * l.game.tileGap, l.game.tilesPool[3].position.x);
         l.Dispose();
     }
@@ -93,7 +87,7 @@ public class PlayTests
         Assert.False(l.Active("gameoverContainer"));
         l.Run("wait 0.85");
         Assert.True(l.game.ballTransform.position.y < -20);
-        Assert.Equal("NEW BEST", Text(l, "game_Best"));
+        Assert.Equal("NEW BEST", l.Text("game_Best"));
         Assert.Equal(2, PlayerPrefs.GetInt("bestScore"));
         Assert.True(l.Active("gameover_RetryButton"));
         Assert.Equal("", Panels(l));
@@ -108,12 +102,12 @@ public class PlayTests
     public void TheGiftPaysTheFirstAmountResetsItsTimerAndClosingRebuildsThePanels()
     {
         Launch l = Over(2, 150);
-        Assert.Equal("BEST: 10", Text(l, "game_Best"));
-        Assert.Equal("150/200", Text(l, "ballReminderPanel/Text"));
+        Assert.Equal("BEST: 10", l.Text("game_Best"));
+        Assert.Equal("150/200", l.Text("ballReminderPanel/Text"));
         Assert.Equal("giftPanel ballReminderPanel", Panels(l));
         l.Run("send Game OpenGemsReward false", "wait 2");
         Assert.True(l.Active("rewardContainer"));
-        Assert.Equal("+100", Text(l, "countField"));
+        Assert.Equal("+100", l.Text("countField"));
         Assert.Equal(250, PlayerPrefs.GetInt("rubies"));
         Assert.Equal(0, PlayerPrefs.GetInt("giftProgressCounter"));
         Assert.False(l.game.giftTimer.Ready());
@@ -132,13 +126,13 @@ public class PlayTests
         l.Run("send Game OpenBallReward", "wait 2");
         ShopController shop = l.scene.shopBalls;
         Assert.True(l.Active("reward_Ball"));
-        Assert.Equal("NEW BALL!", Text(l, "reward_Ball/text"));
+        Assert.Equal("NEW BALL!", l.Text("reward_Ball/text"));
         Assert.Equal(30, PlayerPrefs.GetInt("rubies"));
         Assert.StartsWith("Ball", shop.selectedName);
         Assert.Equal(1, PlayerPrefs.GetInt(shop.selectedName));
         Assert.Equal(shop.selectedName, PlayerPrefs.GetString("ball"));
         Assert.Same(shop.selectedMaterial, l.scene.Find("reward_Ball/ball").GetComponent<MeshRenderer>().material);
-        Assert.Equal("2/10", Text(l, "shop_Label"));
+        Assert.Equal("2/10", l.Text("shop_Label"));
         l.Dispose();
     }
 
@@ -201,9 +195,9 @@ public class PlayTests
         Play(l, 4);
         Assert.False(gem.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("rubies"));
-        Assert.Equal("1", Text(l, "rubiesCounter"));
+        Assert.Equal("1", l.Text("rubiesCounter"));
         Assert.Equal(1, PlayerPrefs.GetInt("currentBonusWordProgress"));
-        Assert.Equal("B<color=#ddddddff>ONUS</color>", Text(l, "bonusWordGameplay"));
+        Assert.Equal("B<color=#ddddddff>ONUS</color>", l.Text("bonusWordGameplay"));
         l.Dispose();
     }
 
@@ -218,7 +212,7 @@ public class PlayTests
             g.giftProgressCounter = c[0];
             g.rubies = c[1];
             l.Run("send Game OpenGemsReward false", "wait 2");
-            Assert.Equal("+" + c[2], Text(l, "countField"));
+            Assert.Equal("+" + c[2], l.Text("countField"));
             Assert.Equal(c[1] + c[2], PlayerPrefs.GetInt("rubies"));
             Assert.Equal(Math.Min(c[0] + 1, 3), PlayerPrefs.GetInt("giftProgressCounter"));
             double left = (new DateTime(long.Parse(PlayerPrefs.GetString("giftTimer"))) - DateTime.Now).TotalSeconds;

@@ -2,19 +2,10 @@ using System;
 using Billing;
 using UnityEngine;
 using UnityEngine.iOS;
-using UnityEngine.UI;
 using Xunit;
 
 public class ServicesTests
 {
-    static void PlayToMiss(Launch l, int score = 0)
-    {
-        l.Run("tap");
-        l.game.score = score;
-        for (int i = 0; i < 300 && !l.game.gameOver; i++) l.Run("wait 0.02");
-        l.Run("wait 0.3");
-    }
-
     static double Progress(string id)
     {
         return Social.achievementProgress.TryGetValue(id, out double v) ? v : -1;
@@ -26,7 +17,7 @@ public class ServicesTests
         Social.bestScores.Clear();
         Social.achievementProgress.Clear();
         Launch l = new Launch();
-        PlayToMiss(l, 7);
+        l.PlayToMiss(7);
         Assert.Equal(7, PlayerPrefs.GetInt("bestScore"));
         Assert.Equal(7, Social.bestScores[CustomUtils.leaderboardId]);
         foreach (string n in new[] { "1", "2", "3" })
@@ -39,8 +30,8 @@ public class ServicesTests
         Social.bestScores.Clear();
         Social.achievementProgress.Clear();
         l.Run("send Game Retry");
-        PlayToMiss(l, 3);
-        Assert.Equal("BEST: 7", l.scene.Find("game_Best").GetComponent<Text>().text);
+        l.PlayToMiss(3);
+        Assert.Equal("BEST: 7", l.Text("game_Best"));
         Assert.Equal(7, Social.bestScores[CustomUtils.leaderboardId]);
         Assert.Equal(-1, Progress("score1"));
         Assert.Equal(2, Progress("games1"));
@@ -54,7 +45,7 @@ public class ServicesTests
         GameScript g = l.game;
         g.attempts = g.attemptsPerReadyPlayer;
         g.bestScore = g.scorePerReadyPlayer;
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.True(l.Active("giftPanel"));
         l.Run("send Game OpenGemsReward 0", "wait 2", "send Game CloseReward", "wait 1.5");
         Assert.Empty(NotificationServices.scheduledLocalNotifications);
@@ -82,7 +73,7 @@ public class ServicesTests
         IronSource.Agent.bannerShowing = false;
         Launch l = new Launch();
         Assert.False(IronSource.Agent.bannerShowing);
-        PlayToMiss(l);
+        l.PlayToMiss();
         l.Run("send Game OpenSettings", "send Game TryRemoveAds", "send Game TryRestore", "send Game Deliver com.telbetor.hop.remove_ads");
         Assert.True(l.game.ads);
         Assert.True(IronSource.Agent.bannerShowing);
@@ -95,7 +86,7 @@ public class ServicesTests
 
         PlayerPrefs.SetInt("ads", 1);
         l = l.Relaunch();
-        PlayToMiss(l);
+        l.PlayToMiss();
         Assert.True(IronSource.Agent.bannerShowing);
         l.Run("send Game OpenSettings", "send Game TryRestore");
         Assert.False(l.game.ads);

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
 {
-    static string Text(Launch l, string name) => l.scene.Find(name).GetComponent<Text>().text;
     static Material Mat(Launch l, string item) => l.scene.Find(item + "/mesh").GetComponent<MeshRenderer>().material;
     static Vector3 At(Launch l, string name) => l.scene.Find(name).transform.localPosition;
 
@@ -21,22 +19,22 @@ public class ShopTests
         Assert.True(l.Active("bonusWordPanel"));
         l.Run("send Game BonusWordButtonClick", "wait 3");
         Assert.True(l.Active("rewardContainer"));
-        Assert.Equal("+" + l.game.rubiesPerWord, Text(l, "reward_Gems/countField"));
-        Assert.Equal(l.game.rubiesPerWord.ToString(), Text(l, "rubiesCounter"));
+        Assert.Equal("+" + l.game.rubiesPerWord, l.Text("reward_Gems/countField"));
+        Assert.Equal(l.game.rubiesPerWord.ToString(), l.Text("rubiesCounter"));
         Assert.Equal(1, PlayerPrefs.GetInt("wordsCollected"));
         Assert.Equal(0, PlayerPrefs.GetInt("currentBonusWordProgress", -1));
         Assert.False(l.game.wordTimer.Ready());
         l.Run("wait 2");
         Assert.True(l.Active("reward_GetWordNowPanel"));
-        Assert.Equal(Text(l, "bonusWordPanel/Word/Timer"), Text(l, "NextWordTime/timer"));
-        Assert.Matches("^0:[23][0-9]$", Text(l, "NextWordTime/timer"));
+        Assert.Equal(l.Text("bonusWordPanel/Word/Timer"), l.Text("NextWordTime/timer"));
+        Assert.Matches("^0:[23][0-9]$", l.Text("NextWordTime/timer"));
         l.Run("send Game StartVideo", "wait 1");
         Assert.True(l.game.wordTimer.Ready());
         Assert.False(l.Active("rewardContainer"));
         Assert.True(l.Active("gameoverContainer"));
         Assert.True(l.Active("bonusWordPanel/Word"));
         string word = PlayerPrefs.GetString("currentBonusWord");
-        Assert.Equal("<color=#AE3D77FF>" + word + "</color>", Text(l, "bonusWordPanel/Word"));
+        Assert.Equal("<color=#AE3D77FF>" + word + "</color>", l.Text("bonusWordPanel/Word"));
         l.Dispose();
     }
 
@@ -62,7 +60,7 @@ public class ShopTests
         Assert.True(l.Active("ColorUnlocked"));
         Assert.Same(Mat(l, "Tile2"), l.scene.Find("ColorUnlocked/tile/mesh").GetComponent<MeshRenderer>().material);
         int marks = Mathf.Min(6, PlayerPrefs.GetString("currentBonusWord").Length);
-        Assert.Equal("<color=#AE3D77FF>" + string.Join(" ", new string('?', marks).ToCharArray()) + "</color>", Text(l, "bonusWordPanel/Word"));
+        Assert.Equal("<color=#AE3D77FF>" + string.Join(" ", new string('?', marks).ToCharArray()) + "</color>", l.Text("bonusWordPanel/Word"));
         l.Dispose();
     }
 
@@ -73,14 +71,14 @@ public class ShopTests
         PlayerPrefs.SetInt("Ball1", 1);
         l.Run("send Game OpenShop");
         Assert.True(l.Active("shopBalls"));
-        Assert.Equal("2/10", Text(l, "shop_Label"));
+        Assert.Equal("2/10", l.Text("shop_Label"));
         l.Run("click Ball1");
         Assert.Same(Mat(l, "Ball1"), l.game.ball.GetComponent<Renderer>().material);
         Assert.Equal("Ball1", PlayerPrefs.GetString("ball"));
         l.Run("send Game SwitchShopTabs shop_TilesButton");
         Assert.False(l.Active("shopBalls"));
-        Assert.Equal("1/15", Text(l, "shop_Label"));
-        Assert.Equal("WORDS COLLECTED: 0", Text(l, "shopTiles_Label"));
+        Assert.Equal("1/15", l.Text("shop_Label"));
+        Assert.Equal("WORDS COLLECTED: 0", l.Text("shopTiles_Label"));
         l.Run("send Game CloseShop");
         Assert.False(l.Active("shopContainer"));
         Assert.True(l.Active("menuContainer"));
@@ -195,10 +193,10 @@ public class ShopTests
         Assert.False(l.Active("whitePanel"));
         Assert.True(l.Active("rubiesCounter"));
         l.Run("send Game CheatRubies 120");
-        Assert.Equal("120", Text(l, "rubiesCounter"));
+        Assert.Equal("120", l.Text("rubiesCounter"));
         Assert.Equal(120, PlayerPrefs.GetInt("wordsCollected"));
         l.Run("send Game CheatRubies lots");
-        Assert.Equal("0", Text(l, "rubiesCounter"));
+        Assert.Equal("0", l.Text("rubiesCounter"));
         Assert.Equal(0, PlayerPrefs.GetInt("wordsCollected", -1));
         l.Run("send Game CheatRubies 120", "send Game ResetData");
         Assert.True(Engine.quitRequested);
