@@ -2080,8 +2080,8 @@ public class GameScript : MonoBehaviour
     {
         GameAnalytics.NewDesignEvent("Misc:FacebookBall");
         CustomNative.CheckURLScheme("fb");
-        string url = "";
-        Application.OpenURL(CustomNative.CheckURLScheme("com.facebook.katana") ? url : "https://www.facebook.com");
+        string url = "fb://facewebmodal/f?href=https://www.facebook.com/" + id;
+        Application.OpenURL(CustomNative.CheckURLScheme("com.facebook.katana") ? url : "https://www.facebook.com/" + id);
     }
 
     public void GotoTwitter(string id)
@@ -2090,9 +2090,9 @@ public class GameScript : MonoBehaviour
         CustomNative.CheckURLScheme("twitter");
         string url;
         if (CustomNative.CheckURLScheme("com.twitter.android"))
-            url = "twitter://user?screen_name=";
+            url = "twitter://user?screen_name=" + id;
         else
-            url = "https://www.twitter.com/";
+            url = "https://www.twitter.com/" + id;
         Application.OpenURL(url);
     }
 
@@ -2113,7 +2113,7 @@ public class GameScript : MonoBehaviour
         }
         else
         {
-            Application.OpenURL("market://details?id=");
+            Application.OpenURL("market://details?id=com.telbetor.floors");
         }
     }
 

@@ -122,7 +122,7 @@ public class ShopController:MonoBehaviour
             transform.GetChild(1).GetComponent<Text>().text = coreLink.localizer.GetLocalizedString("words_collected").ToUpper() + ": " + coreLink.wordsCollected;
         }
 
-        OnScroll(new Vector2(Math.Abs(scrollPos) / width, 0));
+        OnScroll(new Vector2(Math.Abs(scrollPos) / (width - parentWidth), 0));
     }
 
     /// <summary>

@@ -139,7 +139,7 @@ public class ShopTests
         l.Run("send Game OpenShop");
         g.secondsPerSocialActivity = 0;
         l.Run("click Facebook");
-        Assert.Equal("https://www.facebook.com", Application.lastOpenedURL);
+        Assert.Equal("https://www.facebook.com/telbetor", Application.lastOpenedURL);
         l.Run("away 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("Facebook"));
         Assert.True(l.Active("reward_Ball"));
@@ -150,14 +150,14 @@ public class ShopTests
         g.secondsPerSocialActivity = 100;
         Vector3 at = At(l, "Twitter");
         l.Run("click Twitter", "away 1");
-        Assert.Equal("https://www.twitter.com/", Application.lastOpenedURL);
+        Assert.Equal("https://www.twitter.com/telbetor", Application.lastOpenedURL);
         Assert.NotEqual(at, At(l, "Twitter"));
         Assert.Equal(0, PlayerPrefs.GetInt("Twitter"));
         l.Run("wait 3");
         Assert.False(l.Active("rewardContainer"));
 
         l.Run("click Floors");
-        Assert.Equal("market://details?id=", Application.lastOpenedURL);
+        Assert.Equal("market://details?id=com.telbetor.floors", Application.lastOpenedURL);
         l.Dispose();
     }
 
