@@ -823,7 +823,7 @@ public class GameScript : MonoBehaviour
             }
 
             GameObject gemsPanel = rewardContainer.transform.Find("reward_Gems").gameObject;
-            GameObject ballPanel = rewardContainer.transform.Find("reward_Ball").gameObject;
+            GameObject rewardBallPanel = rewardContainer.transform.Find("reward_Ball").gameObject;
             GameObject closePanel = rewardContainer.transform.Find("reward_Close").gameObject;
 
             GameObject oneMorePanel = rewardContainer.transform.Find("reward_OneMorePanel").gameObject;
@@ -840,7 +840,7 @@ public class GameScript : MonoBehaviour
             if (type == RewardType.GEMS)
             {
                 target = gemsPanel;
-                ballPanel.SetActive(false);
+                rewardBallPanel.SetActive(false);
 
                 int gemsCount = rubiesPerVideo;
                 if (info == "word")
@@ -946,7 +946,7 @@ public class GameScript : MonoBehaviour
             }
             else if (type == RewardType.BALL)
             {
-                target = ballPanel;
+                target = rewardBallPanel;
                 gemsPanel.SetActive(false);
 
                 // An empty info string unlocks a random locked ball. Otherwise info names the ball
@@ -1514,19 +1514,19 @@ public class GameScript : MonoBehaviour
                     // holds the tile already left behind.
                     for (int i = start; i < tilesPool.Count; i++)
                     {
-                        Transform tile = tilesPool[i].GetChild(0);
-                        var rend = tile.gameObject.GetComponent<SpriteRenderer>();
+                        Transform decal = tilesPool[i].GetChild(0);
+                        var rend = decal.gameObject.GetComponent<SpriteRenderer>();
                         DOTween.Kill(rend);
-                        Color cgrey = Color.white;
+                        Color startColor = Color.white;
 
-                        cgrey.a = 0.75f;
-                        rend.color = cgrey;
+                        startColor.a = 0.75f;
+                        rend.color = startColor;
                         rend.DOFade(0, 0.6f).SetEase(Ease.InCubic);
-                        DOTween.Kill(tile);
-                        tile.localScale = Vector2.one * 0.1f;
+                        DOTween.Kill(decal);
+                        decal.localScale = Vector2.one * 0.1f;
                         // The child's scale is divided by the parent's x scale, so the pulse
                         // always ends at the same world size of 0.8.
-                        tile.DOScale(0.8f / tile.parent.localScale.x, 0.5f).SetEase(Ease.OutBack);
+                        decal.DOScale(0.8f / decal.parent.localScale.x, 0.5f).SetEase(Ease.OutBack);
                     }
 
                     comboCounter++;
@@ -1878,9 +1878,9 @@ public class GameScript : MonoBehaviour
         }
 
         toSpawn.localScale = new Vector3(randomScaling, 0.5f, randomScaling);
-        Transform dt = toSpawn.GetChild(0);
-        dt.localScale = Vector2.one * 0.8f / randomScaling;
-        dt.gameObject.GetComponent<SpriteRenderer>().color = Color.clear;
+        Transform decal = toSpawn.GetChild(0);
+        decal.localScale = Vector2.one * 0.8f / randomScaling;
+        decal.gameObject.GetComponent<SpriteRenderer>().color = Color.clear;
         if (progress > 1)
         {
             TrySpawnRuby(toSpawn);
@@ -1929,13 +1929,13 @@ public class GameScript : MonoBehaviour
 
                 // Reuse only a label that is already more than 6 units behind the camera. If none
                 // is free, the name is skipped.
-                Transform ttc2 = friendTexts.Find(x => camHolderTransform.position.x - x.position.x > 6);
-                if (ttc2)
+                Transform friendText = friendTexts.Find(x => camHolderTransform.position.x - x.position.x > 6);
+                if (friendText)
                 {
                     Vector3 pos = new Vector3(toSpawn.position.x + 5, 0, 0);
 
-                    ttc2.position = pos;
-                    ttc2.gameObject.GetComponent<TextMesh>().text = target.name.ToUpper() + "  " + target.score;
+                    friendText.position = pos;
+                    friendText.gameObject.GetComponent<TextMesh>().text = target.name.ToUpper() + "  " + target.score;
                 }
             }
         }
@@ -2250,8 +2250,8 @@ public class GameScript : MonoBehaviour
             GameObject shareButton = gameoverButtons.transform.Find("gameover_ShareButton").gameObject;
             shareButton.GetComponent<CustomButton>().resetFlash();
 
-            bool gift = (panelsAvailable.IndexOf(giftReminderPanel) > -1);
-            bool ball = (panelsAvailable.IndexOf(ballReminderPanel) > -1);
+            bool giftReminder = (panelsAvailable.IndexOf(giftReminderPanel) > -1);
+            bool ballReminder = (panelsAvailable.IndexOf(ballReminderPanel) > -1);
 
             // The word panel is added with 60% chance, and always when the word is complete.
             float chance = 0.4f;
@@ -2271,10 +2271,10 @@ public class GameScript : MonoBehaviour
                 // reminder is chosen at random when both are present.
                 if (UnityEngine.Random.value > 0.5f || panelsAvailable.Count == 3)
                 {
-                    if (gift || ball)
+                    if (giftReminder || ballReminder)
                     {
-                        int reminderIndex = (!gift) ? panelsAvailable.IndexOf(ballReminderPanel) : panelsAvailable.IndexOf(giftReminderPanel);
-                        if (gift & ball)
+                        int reminderIndex = (!giftReminder) ? panelsAvailable.IndexOf(ballReminderPanel) : panelsAvailable.IndexOf(giftReminderPanel);
+                        if (giftReminder & ballReminder)
                         {
                             reminderIndex = panelsAvailable.IndexOf((UnityEngine.Random.value <= 0.5f) ? ballReminderPanel : giftReminderPanel);
                         }
@@ -2299,11 +2299,11 @@ public class GameScript : MonoBehaviour
                 }
             }
 
-            // mtos marks screens that already have an actionable offer. Such screens are never
+            // hasOffer marks screens that already have an actionable offer. Such screens are never
             // swapped for the share, floors or like suggestion.
-            bool mtos = (panelsAvailable.IndexOf(videoPanel) >= 0 || panelsAvailable.IndexOf(ballPanel) >= 0 || panelsAvailable.IndexOf(giftPanel) >= 0 || chance == 0);
+            bool hasOffer = (panelsAvailable.IndexOf(videoPanel) >= 0 || panelsAvailable.IndexOf(ballPanel) >= 0 || panelsAvailable.IndexOf(giftPanel) >= 0 || chance == 0);
             bool suggestToShareChance = UnityEngine.Random.value > 0.8f;
-            if (panelsAvailable.Count == 0 || (suggestToShareChance && !mtos && (ball || gift || panelsAvailable.IndexOf(bonusWordPanel) > -1)))
+            if (panelsAvailable.Count == 0 || (suggestToShareChance && !hasOffer && (ballReminder || giftReminder || panelsAvailable.IndexOf(bonusWordPanel) > -1)))
             {
                 panelsAvailable.Clear();
                 if (UnityEngine.Random.value > 0.5f && attempts >= 10)
@@ -2402,9 +2402,9 @@ public class GameScript : MonoBehaviour
         // to appear before they come in.
         int ypos2 = 65 + (!ads ? 0 : 105);
 
-        RectTransform atoy = gameoverButtons.GetComponent<RectTransform>();
-        atoy.anchoredPosition = new Vector3(atoy.anchoredPosition.x, -50, 0);
-        atoy.DOAnchorPosY(ypos2, gap).SetDelay(!recover ? gap * (len + 3) : (gap * 3)).SetEase(Ease.OutCubic);
+        RectTransform buttonsRT = gameoverButtons.GetComponent<RectTransform>();
+        buttonsRT.anchoredPosition = new Vector3(buttonsRT.anchoredPosition.x, -50, 0);
+        buttonsRT.DOAnchorPosY(ypos2, gap).SetDelay(!recover ? gap * (len + 3) : (gap * 3)).SetEase(Ease.OutCubic);
     }
 
     public void SuggestToShare(GameObject button)
@@ -2782,10 +2782,10 @@ public class GameScript : MonoBehaviour
         ContinueAdInit();
 
         // Reshuffle the palette for the next run but keep slot 0, the player's tile colour, first.
-        Color frist = colors[0];
+        Color first = colors[0];
         colors.RemoveAt(0);
         RandomizeList(colors);
-        colors.Insert(0, frist);
+        colors.Insert(0, first);
     }
 
     void Update()
@@ -2862,45 +2862,45 @@ public class GameScript : MonoBehaviour
 
                 ballTransform.position = newpos;
 
-                Vector3 tmp2 = ballShadowTransform.position;
-                tmp2.x = newpos.x;
-                tmp2.y = 0.3f;
-                tmp2.z = newpos.z;
+                Vector3 shadowPos = ballShadowTransform.position;
+                shadowPos.x = newpos.x;
+                shadowPos.y = 0.3f;
+                shadowPos.z = newpos.z;
 
-                float ver = shadowTargetTile.lossyScale.z / 2;
-                Vector3 newPos2 = shadowTargetTile.position;
-                bool resultPas = true;
+                float halfDepth = shadowTargetTile.lossyScale.z / 2;
+                Vector3 tilePos = shadowTargetTile.position;
+                bool offTile = true;
                 // Once the ball passes the tracked tile, the shadow follows the next tile, using
                 // the same slot rule as CheckGround.
-                if (tmp2.x > newPos2.x + ver)
+                if (shadowPos.x > tilePos.x + halfDepth)
                 {
                     shadowTargetTile = tilesPool[(score != 0) ? 2 : 1];
                 }
-                else if (System.Math.Abs(tmp2.x - newPos2.x) < ver && System.Math.Abs(tmp2.z - newPos2.z) < ver)
+                else if (System.Math.Abs(shadowPos.x - tilePos.x) < halfDepth && System.Math.Abs(shadowPos.z - tilePos.z) < halfDepth)
                 {
-                    resultPas = false;
+                    offTile = false;
                 }
 
                 // When the ball is not over the tracked tile, the shadow is pushed 10 units back,
                 // out of view, rather than hidden.
-                if (resultPas)
+                if (offTile)
                 {
-                    tmp2.x -= 10;
+                    shadowPos.x -= 10;
                 }
 
-                ballShadowTransform.position = tmp2;
+                ballShadowTransform.position = shadowPos;
 
 
                 // The camera follows the ball's z only within ±2.
-                float ddz = Mathf.Min(Mathf.Abs(newpos.z), 2);
+                float camZ = Mathf.Min(Mathf.Abs(newpos.z), 2);
                 if (newpos.z < 0)
                 {
-                    ddz *= -1;
+                    camZ *= -1;
                 }
                 Vector3 newCamHolder = camHolderTransform.position;
                 newCamHolder.x = Mathf.Lerp(newCamHolder.x, newpos.x, transitionTime * 2 * Time.deltaTime);
                 newCamHolder.y = 0;
-                newCamHolder.z = Mathf.Lerp(newCamHolder.z, ddz, transitionTime * Time.deltaTime);
+                newCamHolder.z = Mathf.Lerp(newCamHolder.z, camZ, transitionTime * Time.deltaTime);
                 camHolderTransform.position = newCamHolder;
             }
         }
