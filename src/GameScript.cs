@@ -478,7 +478,7 @@ public class GameScript : MonoBehaviour
     {
         foreach (KeyValuePair<string, int> tile in tilesList)
         {
-            ((shopTilesController.transform.GetChild(0)).transform.Find(tile.Key).GetChild(0).GetChild(0)).gameObject.GetComponent<Text>().text = tile.Value + "\n" + localizer.GetLocalizedString("words").ToUpper();
+            shopTilesController.transform.GetChild(0).Find(tile.Key).GetChild(0).GetChild(0).gameObject.GetComponent<Text>().text = tile.Value + "\n" + localizer.GetLocalizedString("words").ToUpper();
             if (wordsCollected >= tile.Value)
             {
                 suggestToOpenShop = true;
@@ -959,9 +959,9 @@ public class GameScript : MonoBehaviour
                 GameAnalytics.NewDesignEvent("BallsUnlocked", shopBallsController.unlocked);
                 target.transform.Find("text").GetComponent<Text>().text = localizer.GetLocalizedString("new_ball").ToUpper() + "!";
 
-                Component h = (target.transform.Find("ball"));
-                h.transform.localRotation = Quaternion.Euler(0, 90, 0);
-                h.GetComponent<MeshRenderer>().material = shopBallsController.selectedMaterial;
+                Transform rewardBall = target.transform.Find("ball");
+                rewardBall.localRotation = Quaternion.Euler(0, 90, 0);
+                rewardBall.GetComponent<MeshRenderer>().material = shopBallsController.selectedMaterial;
             }
 
             target.SetActive(true);
@@ -1181,7 +1181,7 @@ public class GameScript : MonoBehaviour
         rubies += count;
 
         // The counter text and its save are refreshed even when count is 0.
-        rubiesCounter.GetComponent<Text>().text = (count < 0) ? "" + rubies : "" + rubies;
+        rubiesCounter.GetComponent<Text>().text = "" + rubies;
         PlayerPrefs.SetInt("rubies", rubies);
 
         Transform tr = rubiesCounterTransform;
@@ -1329,7 +1329,7 @@ public class GameScript : MonoBehaviour
 
         gameContainer.transform.Find("game_Best").gameObject.SetActive(false);
 
-        scaleMultipler = this.defaultStartScale;
+        scaleMultipler = defaultStartScale;
         // The marker and rings were parented to pooled tiles. Unparenting them keeps them from
         // travelling with recycled tiles.
         perfect.parent = null;
@@ -1426,9 +1426,7 @@ public class GameScript : MonoBehaviour
         var srcolor = sr.color;
         srcolor.a = 1;
         sr.color = srcolor;
-        int size = 1;
         Vector3 sc = Vector3.one;
-        sc.y = sc.x;
 
 
 
@@ -1440,7 +1438,7 @@ public class GameScript : MonoBehaviour
         // and stays active for reuse.
         if (step > 0)
         {
-            ring.DOScale(size * 2, tweenTime * 2).SetEase(Ease.OutCubic).SetDelay(delay);
+            ring.DOScale(2, tweenTime * 2).SetEase(Ease.OutCubic).SetDelay(delay);
             sr.DOFade(0, tweenTime * 2).SetEase(Ease.InSine).SetDelay(delay).OnComplete(() =>
             {
                 ring.gameObject.SetActive(false);
@@ -1589,7 +1587,7 @@ public class GameScript : MonoBehaviour
                     }
                     else
                     {
-                        scaleMultipler = this.defaultStartScale;
+                        scaleMultipler = defaultStartScale;
                     }
                 }
 
@@ -1814,16 +1812,16 @@ public class GameScript : MonoBehaviour
         // ball's x, and the second is placed explicitly at tileGap.
         if (progress == 2)
         {
-            toSpawn.position = Vector3.right * (tileGap);
+            toSpawn.position = Vector3.right * tileGap;
         }
         else
         {
-            toSpawn.position = Vector3.right * (tilesPool[tilesPool.Count - 1].position.x + (tileGap));
+            toSpawn.position = Vector3.right * (tilesPool[tilesPool.Count - 1].position.x + tileGap);
         }
 
         if (progress == 1)
         {
-            toSpawn.position += Vector3.right * (defaultBallPos.x);
+            toSpawn.position += Vector3.right * defaultBallPos.x;
         }
 
         DOTween.Kill(toSpawn);
@@ -2334,7 +2332,6 @@ public class GameScript : MonoBehaviour
                 // Panels stack downward 120 apart from 120, or from 0 when there is only one, and
                 // each appears 0.3 s after the one before.
                 float ypos = (panelsAvailable.Count == 1) ? 0 : 120;
-                float add = 0;
                 for (int i = 0; i < len; i++)
                 {
                     GameObject panel = panelsAvailable[i];
@@ -2342,27 +2339,24 @@ public class GameScript : MonoBehaviour
                     {
                         ypos = panelsAvailable[i - 1].GetComponent<RectTransform>().anchoredPosition.y - 120;
                     }
-                    ShowPanel(panel, ypos, i * 0.3f + add);
+                    ShowPanel(panel, ypos, i * 0.3f);
                 }
             }
         }
         else if (recover)
         {
             float time = 0.2f;
-            float time2 = 0.4f;
             if (!giftTimer.Ready() && giftPanel.activeSelf)
             {
                 giftPanel.SetActive(false);
                 ShowPanel(giftReminderPanel, giftPanel.GetComponent<RectTransform>().anchoredPosition.y, time);
                 time += 0.3f;
-                time2 += 0.3f;
             }
 
             if (giftTimer.Ready() && !giftPanel.activeSelf && giftReminderPanel.activeSelf)
             {
                 GiftReady();
                 time += 0.3f;
-                time2 += 0.3f;
             }
 
             if (shopBallsController.HasAvailableLockedItems())
@@ -2395,7 +2389,7 @@ public class GameScript : MonoBehaviour
 
         if (ballReminderPanel.activeSelf)
         {
-            (ballReminderPanel.transform.Find("Text")).GetComponent<Text>().text = rubies + "/" + rubiesPerBall;
+            ballReminderPanel.transform.Find("Text").GetComponent<Text>().text = rubies + "/" + rubiesPerBall;
         }
 
         // The game-over buttons rise 105 higher when the banner is shown, and wait for the panels
@@ -2502,23 +2496,22 @@ public class GameScript : MonoBehaviour
     {
         float delta = 0.3f;
 
-        var rt3 = panel.transform;
         panel.SetActive(true);
         RectTransform rt = panel.GetComponent<RectTransform>();
         // Panels slide in from their own width to the left while growing vertically.
         rt.anchoredPosition = new Vector2(-rt.rect.width, yPos);
-        rt3.localScale = new Vector3(1, 0, 1);
+        panel.transform.localScale = new Vector3(1, 0, 1);
 
         foreach (Transform child in panel.transform)
         {
             if (child.name.StartsWith("Button"))
             {
-                (child.gameObject.GetComponent(typeof(CustomButton)) as CustomButton).resetFlash();
+                child.gameObject.GetComponent<CustomButton>().resetFlash();
             }
         }
 
         rt.DOAnchorPosX(0, delta).SetEase(Ease.OutCubic).SetDelay(delay);
-        rt3.DOScaleY(1, delta).SetEase(Ease.OutCubic).SetDelay(delay);
+        panel.transform.DOScaleY(1, delta).SetEase(Ease.OutCubic).SetDelay(delay);
 
         Transform tr = panel.transform.Find("Button");
         if (tr != null && tr.gameObject.activeSelf)
@@ -2684,7 +2677,7 @@ public class GameScript : MonoBehaviour
 
         // Put the ball back at hop height over the centre line, one unit ahead, and pull the tiles
         // back to z = 0.
-        Vector3 newPos = new Vector3(ballTransform.position.x, this.defaultBallPos.y, shadowTargetTile.position.z);
+        Vector3 newPos = new Vector3(ballTransform.position.x, defaultBallPos.y, shadowTargetTile.position.z);
         newPos.z = 0;
         newPos.x += 1;
         ballTransform.DOMove(newPos, 0.5f).SetEase(Ease.OutCubic);
@@ -2856,7 +2849,7 @@ public class GameScript : MonoBehaviour
             }
             {
                 Vector3 newpos = ballTransform.position;
-                newpos.x += (float)(ballSpeed * Time.deltaTime);
+                newpos.x += ballSpeed * Time.deltaTime;
                 // The ball eases toward the target z instead of snapping to it.
                 newpos.z = Mathf.Lerp(newpos.z, targetX, transitionTime * 3 * Time.deltaTime);
 

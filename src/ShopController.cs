@@ -94,7 +94,7 @@ public class ShopController:MonoBehaviour
 
                 child.GetChild(0).gameObject.SetActive(lockMode);
                 child.GetChild(1).gameObject.SetActive(!lockMode);
-                child.GetChild(1).gameObject.transform.localPosition = new Vector3(0, 0, lockMode ? 55 : 0);
+                child.GetChild(1).localPosition = new Vector3(0, 0, lockMode ? 55 : 0);
             }            
         }
 
@@ -291,18 +291,18 @@ public class ShopController:MonoBehaviour
 
         foreach (Transform child in content.transform)
         {
-            bool isCheapSpecial = (specialItems.IndexOf(child.gameObject) > -1);
+            bool isSpecial = (specialItems.IndexOf(child.gameObject) > -1);
 
             if (child.name != randomItemName)
             {
                 total++;
-                if (!isCheapSpecial)
+                if (!isSpecial)
                     totalExceptSpecial++;
 
                 if (PlayerPrefs.GetInt(child.name, 0) == 1)
                 {
                     unlocked++;
-                    if (!isCheapSpecial)
+                    if (!isSpecial)
                         unlockedExceptSpecial++;
                 }
             }
